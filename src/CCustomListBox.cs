@@ -167,14 +167,14 @@ namespace CustomListBox
 						{
 							e.Graphics.FillRectangle(Brushes.Silver, e.Bounds);
 							e.DrawFocusRectangle();
-							if(((CListBoxItem)Items[e.Index]).ImageIndex !=(-1))
+							if(Items[e.Index] is CListBoxItem && ((CListBoxItem)Items[e.Index]).ImageIndex !=(-1))
 							{
 								ImageList.Draw(e.Graphics, e.Bounds.Left, e.Bounds.Top, imageSize.Width, Math.Max(imageSize.Height, this.ItemHeight), ((CListBoxItem)Items[e.Index]).ImageIndex);
 								e.Graphics.DrawString(((CListBoxItem)Items[e.Index]).Item.Display, e.Font, Brushes.Black, (e.Bounds.Left + imageSize.Width), e.Bounds.Top);
 							}
 							else
 							{
-								e.Graphics.DrawString(((CListBoxItem)Items[e.Index]).Item.Display, e.Font, Brushes.Black, e.Bounds);
+								e.Graphics.DrawString(Items[e.Index].ToString(), e.Font, Brushes.Black, e.Bounds);
 							}
 							break;
 						}

@@ -102,10 +102,11 @@ namespace CustomListBox.Tests
 		{
 			this.listBox.SetSelected(0, true);
 			this.listBox.SetSelected(1, true);
+			this.listBox.SetSelected(2, true);
 			this.textBox.Focus();
 			Assert.False(this.listBox.ContainsFocus);
 			Bitmap bitmap = this.Draw();
-			for(int index = 0; index < 2; index++)
+			for(int index = 0; index < 3; index++)
 			{
 				Rectangle row = this.listBox.GetItemRectangle(index);
 				Assert.Equal(Color.Silver.ToArgb(), bitmap.GetPixel(row.Right - 20, row.Top + row.Height / 2).ToArgb());
