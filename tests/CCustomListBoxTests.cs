@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Windows.Forms;
-using CustomListBox;
 using Xunit;
 
 // Mono's WinForms is not thread-safe.
