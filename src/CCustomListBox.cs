@@ -115,8 +115,9 @@ namespace CustomListBox
 		#endregion
 		protected override void OnDrawItem(DrawItemEventArgs e)
 		{
-			// With no image list set, nothing is drawn here and the row is left entirely to base
-			// drawing.
+			SolidBrush foreBrush = new SolidBrush(e.ForeColor);
+			// With no image list set, there are no icons and the else branch below draws each row
+			// as plain text.
 			if(this.imageList != null)
 			{
 				e.DrawBackground();
@@ -135,11 +136,11 @@ namespace CustomListBox
 						// The image is drawn at least one row tall, and the text is shifted right
 						// by the image width so the two never overlap.
 						ImageList.Draw(e.Graphics, drawRectangle.Left, drawRectangle.Top, imageSize.Width, System.Math.Max(imageSize.Height, this.ItemHeight), item.ImageIndex);
-						e.Graphics.DrawString(item.Item.Display, e.Font, new SolidBrush(e.ForeColor), drawRectangle.Left + imageSize.Width, drawRectangle.Top);
+						e.Graphics.DrawString(item.Item.Display, e.Font, foreBrush, drawRectangle.Left + imageSize.Width, drawRectangle.Top);
 					}
 					else
 					{
-						e.Graphics.DrawString(item.Item.Display, e.Font, new SolidBrush(e.ForeColor), drawRectangle.Left, drawRectangle.Top);
+						e.Graphics.DrawString(item.Item.Display, e.Font, foreBrush, drawRectangle.Left, drawRectangle.Top);
 					}
 				}
 				catch
@@ -149,11 +150,11 @@ namespace CustomListBox
 					// drawn as plain text.
 					if(e.Index!=(-1))
 					{
-						e.Graphics.DrawString(Items[e.Index].ToString(), e.Font, new SolidBrush(e.ForeColor), drawRectangle.Left, drawRectangle.Top);
+						e.Graphics.DrawString(Items[e.Index].ToString(), e.Font, foreBrush, drawRectangle.Left, drawRectangle.Top);
 					}
 					else
 					{
-						e.Graphics.DrawString(this.Text, e.Font, new SolidBrush(e.ForeColor), drawRectangle.Left, drawRectangle.Top);
+						e.Graphics.DrawString(this.Text, e.Font, foreBrush, drawRectangle.Left, drawRectangle.Top);
 					}
 				}
 				// The Count >= 0 test always holds, so only the focus check matters. Without
@@ -181,6 +182,13 @@ namespace CustomListBox
 					}
 				}
 			}
+			else if(e.Index != (-1))
+			{
+				e.DrawBackground();
+				e.DrawFocusRectangle();
+				e.Graphics.DrawString(Items[e.Index].ToString(), e.Font, foreBrush, e.Bounds.Left, e.Bounds.Top);
+			}
+			foreBrush.Dispose();
 			base.OnDrawItem (e);
 		}
 

@@ -94,6 +94,11 @@ namespace CustomListBox.Tests
 			Assert.Equal("WWWW", this.listBox.GetItemText(this.listBox.Items[0]));
 			this.listBox.Items.Add(new CListBoxItem(new ListItem("Display", "1", "3", "t"), 0));
 			Assert.Equal(3, this.listBox.FindString("Disp"));
+			// With no image list, every row is still drawn as text.
+			this.listBox.ImageList = null;
+			bitmap = this.Draw();
+			Assert.InRange(this.TextLeft(bitmap, 0), 0, 3);
+			Assert.InRange(this.TextLeft(bitmap, 2), 0, 3);
 		}
 
 		[Fact]
